@@ -3,6 +3,9 @@ using MongoDB.Bson.IO;
 
 using Newtonsoft.Json;
 
+using JsonReader = Newtonsoft.Json.JsonReader;
+using JsonWriter = Newtonsoft.Json.JsonWriter;
+
 using System;
 
 namespace Melnoren.Serializations.Converters;
