@@ -164,6 +164,6 @@ public static class BsonExtensions
         var registry = BsonSerializer.SerializerRegistry;
         var serializer = registry.GetSerializer<T>();
 
-        return projection.Render(serializer, registry).ToJson();
+        return projection.Render(new RenderArgs<T>(serializer, registry)).ToJson();
     }
 }

@@ -63,5 +63,15 @@ public class BsonExtensionsTests
         Assert.Equal("{ \"created_at\" : -1 }", sort.RenderToJsonString());
         Assert.Equal("", ((FilterDefinition<Order>)null!).RenderToJsonString());
         Assert.Equal("", ((SortDefinition<Order>)null!).RenderToJsonString());
+        Assert.Equal("", ((ProjectionDefinition<Order>)null!).RenderToJsonString());
+    }
+
+    [Fact]
+    public void RenderToJsonString_RendersProjections()
+    {
+        var projection = Builders<Order>.Projection;
+
+        Assert.Equal("{ \"customer_name\" : 1 }", projection.Include(x => x.CustomerName).RenderToJsonString());
+        Assert.Equal("{ \"_id\" : 0 }", projection.Exclude("_id").RenderToJsonString());
     }
 }
