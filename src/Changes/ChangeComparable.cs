@@ -66,8 +66,8 @@ public class ChangeComparable
             // 判斷二個值是否相同，不同則添加至 changes 屬性中
             else if (!JToken.DeepEquals(valueSource, valueDestination))
             {
-                // A missing property gives a null JToken, which ToBsonDocument turns into a
-                // null-typed document.
+                // A missing property gives a null JToken, which ToBsonDocument turns into
+                // { "value" : null }.
                 _changes.Add(new ChangeModel()
                 {
                     Path = locationRefactor,

@@ -8,30 +8,20 @@ namespace Melnoren.Serializations.Changes;
 internal static class ChangeExtensions
 {
     /// <summary>
-    /// A null token gives a null-typed placeholder. Otherwise the value must serialize to a JSON
-    /// object, or BsonDocument.Parse throws.
+    /// Wraps any value, a string, number, bool, array, object or null alike, as the document
+    /// { "value" : &lt;value&gt; }. A null token gives { "value" : null }.
     /// </summary>
-    public static BsonDocument ToBsonDocument(this JToken value)
+    public static BsonDocument ToBsonDocument(this JToken? value)
     {
-        if (value is null)
-        {
-            return BsonDocument.Create(BsonType.Null);
-        }
-
-        return BsonDocument.Parse(JsonConvert.SerializeObject(value));
+        return BsonDocument.Parse(JsonConvert.SerializeObject(new JObject(new JProperty("value", value))));
     }
 
     /// <summary>
-    /// A JSON array is not a document, so Parse throws for any non-null array.
+    /// An array is wrapped whole, as { "value" : [ ... ] }.
     /// </summary>
     public static BsonDocument ToBsonDocument(this JArray value)
     {
-        if (value is null)
-        {
-            return BsonDocument.Create(BsonType.Array);
-        }
-
-        return BsonDocument.Parse(JsonConvert.SerializeObject(value));
+        return ((JToken)value).ToBsonDocument();
     }
 
     /// <summary>
@@ -39,11 +29,6 @@ internal static class ChangeExtensions
     /// </summary>
     public static BsonDocument ToBsonDocument(this JObject value)
     {
-        if (value is null)
-        {
-            return BsonDocument.Create(BsonType.Null);
-        }
-
-        return BsonDocument.Parse(JsonConvert.SerializeObject(value));
+        return ((JToken)value).ToBsonDocument();
     }
 }
