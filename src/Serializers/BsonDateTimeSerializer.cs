@@ -23,9 +23,9 @@ internal class BsonDateTimeSerializer : DateTimeSerializer
         // 兼容之前的日期格式
         if (context.Reader.CurrentBsonType == BsonType.DateTime)
         {
-            // Older documents hold native BSON dates. These come back as UTC DateTime values, not
-            // as the local text form.
-            return BsonUtils.ToDateTimeFromMillisecondsSinceEpoch(context.Reader.ReadDateTime());
+            // Older documents hold native BSON dates, which are UTC. They are turned into local time,
+            // as the text form holds, so a document saved again keeps the same moment.
+            return BsonUtils.ToDateTimeFromMillisecondsSinceEpoch(context.Reader.ReadDateTime()).ToLocalTime();
         }
         // Text must match exactly, including the single space. The result has
         // DateTimeKind.Unspecified.

@@ -10,13 +10,16 @@ namespace Melnoren.Serializations.Tests;
 
 /// <summary>
 /// The registrations are process-wide, so they run once for the whole test run, as an app's
-/// start-up does, before any class map is built.
+/// start-up does, before any class map is built. The tests run in UTC+8, so a mix-up of UTC and
+/// local time shows.
 /// </summary>
 internal static class Startup
 {
     [ModuleInitializer]
     internal static void Register()
     {
+        Environment.SetEnvironmentVariable("TZ", "Asia/Taipei");
+        TimeZoneInfo.ClearCachedData();
         var services = new ServiceCollection();
         services.UseMelnorenBson();
         services.UseMelnorenJson();
