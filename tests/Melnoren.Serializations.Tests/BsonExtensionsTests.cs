@@ -24,8 +24,9 @@ public class BsonExtensionsTests
         var document = Order.Sample().ToBsonDocument();
         document["created_at"] = new BsonDateTime(new DateTime(2020, 2, 3, 4, 5, 6, DateTimeKind.Utc));
 
-        Assert.Equal(new DateTime(2020, 2, 3, 12, 5, 6), BsonSerializer.Deserialize<Order>(document).CreatedAt);
-        Assert.Equal("2020-02-03 12:05:06", BsonSerializer.Deserialize<Order>(document).ToBsonDocument()["created_at"]);
+        var order = BsonSerializer.Deserialize<Order>(document);
+        Assert.Equal(new DateTime(2020, 2, 3, 12, 5, 6), order.CreatedAt);
+        Assert.Equal("2020-02-03 12:05:06", order.ToBsonDocument()["created_at"]);
 
         document["order_date"] = "2024/01/05";
         Assert.Throws<FormatException>(() => BsonSerializer.Deserialize<Order>(document));
