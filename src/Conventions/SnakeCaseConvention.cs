@@ -9,7 +9,7 @@ internal class SnakeCaseConvention : ConventionBase, IMemberMapConvention
 {
     public void Apply(BsonMemberMap memberMap)
     {
-        // Each member's BSON element name is replaced by its ToRegular form.
-        memberMap.SetElementName(memberMap.MemberName.ToRegular());
+        // Each member's BSON element name is replaced by its snake_case form.
+        memberMap.SetElementName(memberMap.MemberName.ToSnakeCase());
     }
 }
