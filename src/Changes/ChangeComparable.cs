@@ -45,7 +45,7 @@ public class ChangeComparable
             var propertyName = propertyNames[i];
             // Nested paths are dot-joined, for example "address.city". Top-level names have no
             // prefix.
-            var locationRefactor = string.IsNullOrEmpty(location) ? propertyName : string.Join(".", location, propertyName);
+            var propertyLocation = string.IsNullOrEmpty(location) ? propertyName : string.Join(".", location, propertyName);
 
             source.TryGetValue(propertyName, out var valueSource);
             destination.TryGetValue(propertyName, out var valueDestination);
@@ -54,14 +54,14 @@ public class ChangeComparable
             if (valueSource is JArray valueSourceArray
                 && valueDestination is JArray valueDestinationArray)
             {
-                CompareArray(locationRefactor, valueSourceArray, valueDestinationArray);
+                CompareArray(propertyLocation, valueSourceArray, valueDestinationArray);
             }
             else if (valueSource is JObject valueSourceJObject
                 && valueDestination is JObject valueDestinationJObject)
             {
                 // Recursion happens only when both sides are objects. An object on one side and
                 // null on the other is recorded as a single change.
-                CompareJObject(locationRefactor, valueSourceJObject, valueDestinationJObject);
+                CompareJObject(propertyLocation, valueSourceJObject, valueDestinationJObject);
             }
             // 判斷二個值是否相同，不同則添加至 changes 屬性中
             else if (!JToken.DeepEquals(valueSource, valueDestination))
@@ -70,7 +70,7 @@ public class ChangeComparable
                 // { "value" : null }.
                 _changes.Add(new ChangeModel()
                 {
-                    Path = locationRefactor,
+                    Path = propertyLocation,
                     PrevState = valueSource.ToBsonDocument(),
                     CurState = valueDestination.ToBsonDocument()
                 });
