@@ -18,7 +18,7 @@ public static class BsonExtensions
     /// type. The registry is process-wide, so call this once at startup, before any class map is
     /// built.
     /// </summary>
-    public static void UseMelnorenBson(this IServiceCollection o)
+    public static void UseMelnorenBson(this IServiceCollection services)
     {
         // 註冊轉換器
         BsonSerializer.RegisterSerializer(new BsonDateOnlySerializer());

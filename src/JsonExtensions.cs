@@ -46,8 +46,8 @@ public static class JsonExtensions
     /// <summary>
     /// 使用 MelnorenJson 轉換器，確保所有的 JSON 序列化都使用自定義設置。
     /// </summary>
-    /// <param name="o">服務集合。</param>
-    public static void UseMelnorenJson(this IServiceCollection o)
+    /// <param name="services">服務集合。</param>
+    public static void UseMelnorenJson(this IServiceCollection services)
     {
         // Replaces the process-wide default, so every later JsonConvert call without explicit
         // settings gets these converters. This includes ChangeExtensions.
