@@ -21,7 +21,7 @@ public static class JsonExtensions
     {
         options.SerializerSettings.UseMelnorenJson();
         // 修復 8 時間問題
-        System.ComponentModel.TypeDescriptor
+        TypeDescriptor
             .AddAttributes(typeof(DateOnly), new TypeConverterAttribute(typeof(TypeDateOnlyConverter)));
     }
 
@@ -32,10 +32,10 @@ public static class JsonExtensions
     public static MvcOptions UseMelnorenJson(this MvcOptions options)
     {
         // 修復 8 時間問題
-        System.ComponentModel.TypeDescriptor
+        TypeDescriptor
             .AddAttributes(typeof(DateOnly), new TypeConverterAttribute(typeof(TypeDateOnlyConverter)));
         // 修復 8 時間問題
-        System.ComponentModel.TypeDescriptor
+        TypeDescriptor
             .AddAttributes(typeof(TimeOnly), new TypeConverterAttribute(typeof(TypeTimeOnlyConverter)));
 
         // Unlike the Newtonsoft overload, this one registers both the DateOnly and the TimeOnly

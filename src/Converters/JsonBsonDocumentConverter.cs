@@ -24,10 +24,9 @@ internal class JsonBsonDocumentConverter : JsonConverter<BsonDocument>
             OutputMode = JsonOutputMode.CanonicalExtendedJson // 標準的 JSON 模式
         };
 
-        var res = value.ToJson(setting);
         // Writes the text as raw JSON, so the document appears as a nested object rather than a
         // quoted string.
-        writer.WriteRawValue(res);
+        writer.WriteRawValue(value.ToJson(setting));
     }
 
     public override BsonDocument? ReadJson(JsonReader reader, Type objectType, BsonDocument? existingValue, bool hasExistingValue, JsonSerializer serializer)
